@@ -312,7 +312,7 @@ public class DataBase : Singleton<DataBase>
 
     /// <summary>
     /// Only key presence is recorded for stages, hints and AdOff (always written as 1). Score keeps
-    /// its real value and FisrtStart is always written as 3.
+    /// its real value and FirstStart is always written as 3.
     /// </summary>
     public string GameDataToString()
     {
@@ -347,9 +347,9 @@ public class DataBase : Singleton<DataBase>
             parseData.Add("AdOff", 1);
         }
 
-        if (PlayerPrefs.HasKey("FisrtStart"))
+        if (PlayerPrefs.HasKey("FirstStart"))
         {
-            parseData.Add("FisrtStart", 3);
+            parseData.Add("FirstStart", 3);
         }
 
         DataBoxing();
