@@ -52,6 +52,10 @@ public static partial class Scenes
         GameManager gm = Obj("GameManager", null).AddComponent<GameManager>();
         gm.key = 1001;
         Board(out gm.gameParent, out gm.gamePanel, out gm.gameBoard);
+        // Behind the tiles, a box that catches a finger that has left them.
+        GameObject boardBg = Obj("BoardBg", null);
+        boardBg.transform.localPosition = new Vector3(2.5f, 2, 5);
+        boardBg.AddComponent<BoxCollider>().size = new Vector3(20, 20, 1);
         gm.tileObj = TilePrefab();
         gm.startTilePref = Engine.Prefab(WorldSprite("StartTile", null, Vector3.zero, "start_tile").gameObject);
         gm.pointerObj = Engine.Prefab(WorldSprite("Pointer", null, Vector3.zero, "pointer").gameObject);
