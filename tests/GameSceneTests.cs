@@ -91,4 +91,116 @@ public class GameSceneTests
         Assert.Equal(0.1f, gm.tileObjSet[9, 9].transform.localScale.x, 3);
         Assert.False(Game.Find<Image>("NoTouchPanel").gameObject.activeSelf);
     }
+
+    [Fact]
+    public void DrawnPathIsSavedOnReleaseAndReplayedOnReopening()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0", prefs: ("Score", 100));
+        Draw(game, "2333");
+        Assert.Equal(5, Board.posList.Count);
+        Assert.Equal("02333", Saved);
+        Assert.Equal("score_5", Board.scoreBoard1.num1Img.sprite.name);
+        Assert.Equal("score_0", Board.scoreBoard1.num10Img.sprite.name);
+
+        game.Run("click ListBtn", "wait 1");
+        Assert.Equal("List", Engine.SceneName);
+        Assert.True(Game.Find<Transform>("StageLine1").gameObject.activeInHierarchy);
+        game.Run("click Stage1Btn0", "wait 5");
+        Assert.Equal(new[] { (3, 0), (4, 0), (4, 1), (4, 2), (4, 3) }, Board.posList.Select(p => (p.xPos, p.yPos)));
+        Assert.Equal(5, Engine.Objects.Count(g => g.name == "Pointer(Clone)"));
+    }
+
+    [Fact]
+    public void StepsIntoHolesOrFilledTilesAreRefusedAndGoingBackUndoes()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0");
+        Draw(game, "23", lift: false);
+        game.Run("move " + At(3, 1));
+        Assert.Equal(3, Board.posList.Count);
+        game.Run("move " + At(4, 2), "move " + At(3, 2), "move " + At(2, 2), "move " + At(2, 1), "move " + At(2, 0), "move " + At(3, 0));
+        Assert.Equal(new[] { (3, 0), (4, 0), (4, 1), (4, 2), (3, 2), (2, 2), (2, 1), (2, 0) }, Board.posList.Select(p => (p.xPos, p.yPos)));
+        game.Run("move " + At(2, 1));
+        Assert.Equal(7, Board.posList.Count);
+        Assert.Equal(0, Board.tileInfoSet[2, 0].ClossNum);
+        Assert.True(Board.tileInfoSet[2, 1].downOn);
+        game.Run("up", "wait 0.1");
+        Assert.Equal("0233114", Saved);
+    }
+
+    [Fact]
+    public void QuickTapOnAnEarlierTileCutsThePathBack()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0");
+        Draw(game, "23333");
+        game.Run("down " + At(4, 1), "up", "wait 0.1");
+        Assert.Equal(3, Board.posList.Count);
+        Assert.Equal(3, Engine.Objects.Count(g => g.name == "Pointer(Clone)"));
+        game.Run("down " + At(4, 0), "wait 0.5", "up", "wait 0.1");
+        Assert.Equal(3, Board.posList.Count);
+        game.Run("down " + At(3, 0), "up", "wait 0.1");
+        Assert.Empty(Board.posList);
+        Assert.Equal(0, Engine.Objects.Count(g => g.name == "Pointer(Clone)"));
+    }
+
+    [Fact]
+    public void ClearedStageKeepsItsScoreShownAndRestartClearsTheSave()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0", prefs: new (string, object)[] { ("1001", 1), ("Score", 100) });
+        Draw(game, "2333");
+        Assert.Equal("score_0", Board.scoreBoard1.num1Img.sprite.name);
+        Assert.Equal("score_1", Board.scoreBoard1.num100Img.sprite.name);
+        game.Run("click RestartBtn", "wait 5");
+        Assert.Equal("Game", Engine.SceneName);
+        Assert.False(PlayerPrefs.HasKey("Save_1001"));
+        Assert.Empty(Board.posList);
+    }
+
+    [Fact]
+    public void BackKeyClosesOptionsFirstThenLeavesForTheStageView()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0");
+        game.Run("click OptionBtn", "wait 1", "back", "wait 1");
+        Assert.Equal("Game", Engine.SceneName);
+        Assert.False(Board.optionManager.optionOn);
+        game.Run("back", "wait 1");
+        Assert.Equal("List", Engine.SceneName);
+        Assert.True(Game.Find<Transform>("StageLine1").gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void WideBoardShowsTheZoomTutorialOncePinchZoomsAndDragPansWithinTheClamp()
+    {
+        using Game game = ToBoard("HardBtn", "Stage3Btn0");
+        Assert.True(Game.Find<TutorialObj>("ZoomTutorial").gameObject.activeSelf);
+        Transform board = Board.gameBoard.transform;
+        game.Run("down 440 1056 640 1056", "move 340 1056 740 1056");
+        Assert.Equal(1, board.localScale.x);
+        game.Run("move 240 1056 840 1056", "move 40 1056 1040 1056");
+        Assert.Equal(2.2f, board.localScale.x, 2);
+        game.Run("up", "wait 0.1");
+        game.Run("down 40 1056 1040 1056", "move 0 1056 2000 1056", "up", "wait 0.1");
+        Assert.Equal(3, board.localScale.x);
+        game.Run("down " + At(7, 7), "move 1000 1800", "move 1060 1900", "up", "wait 0.1");
+        Assert.Equal((0.54, 0.88), (System.Math.Round(board.localPosition.x, 2), System.Math.Round(board.localPosition.y, 2)));
+        game.Run("down 540 1200", "move 1000 1800", "up", "wait 0.1");
+        Assert.Equal(new Vector3(1, 1, 0), board.localPosition);
+        Assert.Empty(Board.posList);
+        game.Run("wait 1");
+        Assert.False(Game.Find<TutorialObj>("ZoomTutorial").gameObject.activeSelf);
+        Assert.True(PlayerPrefs.HasKey("ZoomTutorial"));
+    }
+
+    [Fact]
+    public void PointerTutorialShowsOnStageFiveOfTheFirstLaunchAndFadesWithAPath()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn4", prefs: ("FirstStart", 2));
+        TutorialPointer pointer = Game.Find<TutorialPointer>("TutorialPointer");
+        game.Run("wait 1");
+        Assert.True(pointer.gameObject.activeSelf);
+        Assert.Equal(1, pointer.myImg.color.a, 2);
+        Assert.Equal(3, PlayerPrefs.GetInt("FirstStart"));
+        Draw(game, "2");
+        game.Run("wait 1");
+        Assert.Equal(0, pointer.myImg.color.a, 2);
+    }
 }
