@@ -2205,12 +2205,6 @@ public class GameManager : MonoBehaviour
             }
             if(i < posList.Count)
             {
-                if(i == posList.Count - 1)
-                {
-                    curMyPosX = posList[posList.Count - 1].xPos;
-                    curMyPosY = posList[posList.Count - 1].yPos;
-                    continue;
-                }
                 if(hintPosList[i].posCheck(posList[i].xPos, posList[i].yPos))
                 {
                     // Removes Count - i entries, leaving exactly the i tiles that matched. For
@@ -2224,6 +2218,11 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
+                    if(i == posList.Count - 1)
+                    {
+                        curMyPosX = posList[posList.Count - 1].xPos;
+                        curMyPosY = posList[posList.Count - 1].yPos;
+                    }
                     continue;
                 }
             }
