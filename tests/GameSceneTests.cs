@@ -203,4 +203,33 @@ public class GameSceneTests
         game.Run("wait 1");
         Assert.Equal(0, pointer.myImg.color.a, 2);
     }
+
+    [Fact]
+    public void ReplaySkipsASavedStepThatIsRefused()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0", skip: false, prefs: ("Save_1001", "03233"));
+        game.Run("wait 5");
+        Assert.Equal(new[] { (3, 0), (4, 0), (4, 1), (4, 2) }, Board.posList.Select(p => (p.xPos, p.yPos)));
+    }
+
+    [Fact]
+    public void TileSidesGateEntryAndExitAndCrossingsFillIt()
+    {
+        using Game game = new Game();
+        TileInfo tile = new GameObject("Tile").AddComponent<TileInfo>();
+        tile.clossNumMax = 2;
+        tile.leftOn = false;
+        tile.downOn = false;
+        Assert.False(tile.PossibleIn(GameManager.DIRECTION.RIGHT));
+        Assert.True(tile.PossibleIn(GameManager.DIRECTION.LEFT));
+        Assert.False(tile.PossibleIn(GameManager.DIRECTION.UP));
+        Assert.False(tile.PossibleOut(GameManager.DIRECTION.DOWN));
+        Assert.True(tile.PossibleOut(GameManager.DIRECTION.UP));
+        tile.ClossNum++;
+        Assert.False(tile.fill);
+        tile.ClossNum++;
+        Assert.True(tile.fill);
+        tile.ClossNum--;
+        Assert.False(tile.fill);
+    }
 }
