@@ -330,7 +330,7 @@ namespace UnityEngine
                 {
                     if (f.Name == "children" || f.Name == "parentT" || f.Name == "routines" || f.IsInitOnly)
                         continue;
-                    if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+                    if (!engine && !f.IsPublic)
                         continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }

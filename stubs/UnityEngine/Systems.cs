@@ -12,7 +12,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public static int frameCount { get; private set; }
+        internal static int frameCount;
         public static float deltaTime { get { return 1f / 60f; } }
         public static float time { get { return (float)now; } }
 
@@ -171,7 +171,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
@@ -204,7 +203,7 @@ namespace UnityEngine
             for (int i = 0; i < points.Length; i++)
             {
                 TouchPhase phase = i < touches.Count && touches[i].phase != TouchPhase.Ended ? TouchPhase.Moved : TouchPhase.Began;
-                Touch t = new Touch { fingerId = i, position = points[i], phase = phase };
+                Touch t = new Touch { position = points[i], phase = phase };
                 if (i < touches.Count)
                     touches[i] = t;
                 else
@@ -218,7 +217,7 @@ namespace UnityEngine
         public static void LiftFingers()
         {
             for (int i = 0; i < touches.Count; i++)
-                touches[i] = new Touch { fingerId = i, position = touches[i].position, phase = TouchPhase.Ended };
+                touches[i] = new Touch { position = touches[i].position, phase = TouchPhase.Ended };
         }
 
         public static void PressBack() { escape = true; }
@@ -228,7 +227,7 @@ namespace UnityEngine
             escape = false;
             touches.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touches.Count; i++)
-                touches[i] = new Touch { fingerId = i, position = touches[i].position, phase = TouchPhase.Stationary };
+                touches[i] = new Touch { position = touches[i].position, phase = TouchPhase.Stationary };
         }
 
         internal static void Reset()
@@ -291,7 +290,7 @@ namespace UnityEngine
                 if (d > maxDistance || c.z + Math.Abs(s.z) / 2 < ray.origin.z || (found && d >= hitInfo.distance))
                     continue;
                 found = true;
-                hitInfo = new RaycastHit { transform = go.transform, collider = box, distance = d, point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + d) };
+                hitInfo = new RaycastHit { transform = go.transform, distance = d };
             }
             return found;
         }
@@ -352,9 +351,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1;
         public bool loop;
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = clip != null; }
+        public void Play() { }
 
         public void PlayOneShot(AudioClip oneShot) { }
     }

@@ -118,8 +118,6 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>There is no UI raycast here, so no pointer is ever over a UI object.</summary>
-        public bool IsPointerOverGameObject() { return false; }
-
         public bool IsPointerOverGameObject(int pointerId) { return false; }
     }
 }
