@@ -71,9 +71,11 @@ public sealed class Game : IDisposable
         return null;
     }
 
+    /// <summary>A script's exception is logged and the frame goes on, as in Unity; a test fails on it.</summary>
     public void Dispose()
     {
         Console.SetOut(console);
+        Assert.DoesNotContain("Exception:", Log);
         Engine.Reset();
         try { Directory.Delete(DataFolder, true); } catch (IOException) { }
     }
