@@ -27,13 +27,17 @@ public static partial class Scenes
     }
 
     /// <summary>The board: gameParent at the world origin, five units a side, holding gamePanel
-    /// and gameBoard at its centre, so that the tiles fill a unit square centred on gameBoard.</summary>
+    /// and gameBoard at its centre, so that the tiles fill a unit square centred on gameBoard.
+    /// Behind the tiles, a box catches a finger that has left them.</summary>
     static void Board(out GameObject gameParent, out GameObject gamePanel, out GameObject gameBoard)
     {
         gameParent = Obj("GameParent", null);
         gameParent.transform.localScale = new Vector3(5, 5, 1);
         gamePanel = Obj("GamePanel", gameParent.transform, 0.5f, 0.5f);
         gameBoard = Obj("GameBoard", gamePanel.transform);
+        GameObject boardBg = Obj("BoardBg", null);
+        boardBg.transform.localPosition = new Vector3(2.5f, 2.5f, 5);
+        boardBg.AddComponent<BoxCollider>().size = new Vector3(20, 20, 1);
     }
 
     static StarAnimation Star(string name, Vector3 position)
@@ -52,10 +56,6 @@ public static partial class Scenes
         GameManager gm = Obj("GameManager", null).AddComponent<GameManager>();
         gm.key = 1001;
         Board(out gm.gameParent, out gm.gamePanel, out gm.gameBoard);
-        // Behind the tiles, a box that catches a finger that has left them.
-        GameObject boardBg = Obj("BoardBg", null);
-        boardBg.transform.localPosition = new Vector3(2.5f, 2, 5);
-        boardBg.AddComponent<BoxCollider>().size = new Vector3(20, 20, 1);
         gm.tileObj = TilePrefab();
         gm.startTilePref = Engine.Prefab(WorldSprite("StartTile", null, Vector3.zero, "start_tile").gameObject);
         gm.pointerObj = Engine.Prefab(WorldSprite("Pointer", null, Vector3.zero, "pointer").gameObject);

@@ -13,6 +13,7 @@ public static partial class Scenes
         Engine.Scenes["Main"] = MainScene;
         Engine.Scenes["List"] = ListScene;
         Engine.Scenes["Game"] = GameScene;
+        Engine.Scenes["Admin"] = AdminScene;
     }
 
     /// <summary>The option button and its items, the no-touch zone and the score and coin views

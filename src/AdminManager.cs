@@ -1371,22 +1371,19 @@ public class AdminManager : MonoBehaviour
             }
         }
 
-        // 데이터 범위만큼 hint.xml에 저장
-        for (int i = 2001; i <= 2200; i++)
-        {
-            XmlElement newMap = doc.CreateElement(startNode);
-            newMap.SetAttribute("key", i.ToString());
-            newMap.SetAttribute("arr", hintInfo);
-            // posList[0] is the start tile. SetHint is only reached from FinishMapBake after the
-            // coverage check, which fails if the path is empty.
-            newMap.SetAttribute("x", posList[0].xPos.ToString());
-            newMap.SetAttribute("y", posList[0].yPos.ToString());
-            hint.AppendChild(newMap);
-            // This writes into the project's Resources folder under Application.dataPath. The path
-            // is only meaningful where that folder exists on disk.
-            string path = string.Format(Application.dataPath + "/Resources/Xml/hint.xml");
-            doc.Save(path);
-        }
+        // The edited map's hint is written as one map element, then hint.xml is saved.
+        XmlElement newMap = doc.CreateElement(startNode);
+        newMap.SetAttribute("key", key.ToString());
+        newMap.SetAttribute("arr", hintInfo);
+        // posList[0] is the start tile. SetHint is only reached from FinishMapBake after the
+        // coverage check, which fails if the path is empty.
+        newMap.SetAttribute("x", posList[0].xPos.ToString());
+        newMap.SetAttribute("y", posList[0].yPos.ToString());
+        hint.AppendChild(newMap);
+        // This writes into the project's Resources folder under Application.dataPath. The path
+        // is only meaningful where that folder exists on disk.
+        string path = string.Format(Application.dataPath + "/Resources/Xml/hint.xml");
+        doc.Save(path);
 
         RemoveAllList();
         mapHintText.text = "Hint : Yes";
