@@ -28,7 +28,6 @@ namespace DG.Tweening
         internal bool killed;
         internal bool begun;
         internal float elapsed;
-        internal bool nested;
 
         /// <summary>Whole length, delay included; infinite loops never end.</summary>
         internal float Length { get { return loops < 0 ? float.PositiveInfinity : delay + duration * loops; } }
@@ -132,7 +131,6 @@ namespace DG.Tweening
 
         internal void Add(float at, Tween tween)
         {
-            tween.nested = true;
             DOTween.tweens.Remove(tween);
             items.Add((at, tween));
             duration = Math.Max(duration, at + tween.Length);

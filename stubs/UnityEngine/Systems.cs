@@ -137,7 +137,7 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public string text { get; }
+        readonly string text;
 
         public TextAsset(string text) { this.text = text; }
 
