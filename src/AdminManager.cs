@@ -1511,9 +1511,10 @@ public class AdminManager : MonoBehaviour
             return;
         }
 
-        // The path is cleared before the tile arrays are dropped, because RemoveAllList indexes
-        // tileInfoSet.
+        // Both paths are cleared before the tile arrays are dropped, because RemoveAllList and
+        // DummyRemoveAllList index tileInfoSet.
         RemoveAllList();
+        DummyRemoveAllList();
 
         foreach (GameObject tile in tileObjSet)
         {

@@ -26,15 +26,18 @@ public class GPGSMng : Singleton<GPGSMng>
         GamesPlatform.SignIn(success => login = success);
     }
 
+    // The banner is left to AdmobOn, which MainManager calls again once the cloud save may have
+    // set AdOff.
     public void AdmobStart()
     {
-        AdmobOn();
     }
 
     public void AdmobOn()
     {
         if (!PlayerPrefs.HasKey("AdOff"))
             Ads.ShowBanner();
+        else
+            Ads.HideBanner();
     }
 
     public void BuyNoAdsAdmobOff()

@@ -225,9 +225,7 @@ public class GameManager : MonoBehaviour
         {
             yield return null;
         }
-        // The next line resets the coin count to 100 every time a board opens.
         SoundManager.GetInstance.playBGM(SoundManager.GetInstance.bgm_Game);
-        PlayerPrefs.SetInt("Coin", 100);
 
         // This must run before the arrays are sized, because it is what sets width, height, the
         // atlas source, the start cell and the hint string.
@@ -425,7 +423,7 @@ public class GameManager : MonoBehaviour
             }
 
             //뒤로가기 기능 구현.
-            if (Input.GetKeyDown(KeyCode.Escape) && gameUIManager.noTouchPanel.activeSelf == false)
+            if (Input.GetKeyDown(KeyCode.Escape) && (gameUIManager.noTouchPanel.activeSelf == false || gameUIManager.SuccessObj.activeSelf && gameUIManager.goListBtn.GetComponent<Button>().interactable))
             {
                 if(DataBase.GetInstance.pupUpDelegate != null)
                 {

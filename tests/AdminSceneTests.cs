@@ -223,6 +223,20 @@ public class AdminSceneTests : IDisposable
     }
 
     [Fact]
+    public void LoadingAMapDropsAPendingDummyPathSoFinishWritesTheNewMapsHint()
+    {
+        using Game game = On1002();
+        Draw(game, Full);
+        Press(game, 0, 3);
+        game.Run("type MapInput 1002");
+        Assert.Empty(Admin.dummyPosList);
+        Assert.Empty(Engine.Objects.Where(g => g.name == "Pointer(Clone)"));
+        Draw(game, Full);
+        game.Run("click FinishBtn");
+        Assert.Empty(Admin.posList);
+    }
+
+    [Fact]
     public void FinishWithEveryTileCoveredWritesThePathDigitsAsTheMapsHintWhichGetHintAndTheGameUse()
     {
         using Game game = On1002();

@@ -86,6 +86,19 @@ public class ClearAndHintTests
     }
 
     [Fact]
+    public void BackKeyOnTheSuccessPanelGoesToTheStageViewOnceItsListButtonWorks()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0");
+        Draw(game, Hint.Substring(1));
+        game.Run("wait 1", "back", "wait 3", "down " + At(Board.startX, Board.startY), "up");
+        Assert.Equal("Game", Engine.SceneName);
+        Assert.Equal(23, Board.posList.Count);
+        game.Run("back", "wait 1");
+        Assert.Equal("List", Engine.SceneName);
+        Assert.True(Game.Find<StageBtn>("Stage1Btn0").gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void LockedHintShowsTheAdThenTheFirstHint()
     {
         using Game game = ToBoard("EasyBtn", "Stage1Btn0");

@@ -57,6 +57,13 @@ public class GameSceneTests
     static string Saved { get { return PlayerPrefs.GetString("Save_" + Board.key); } }
 
     [Fact]
+    public void OpeningABoardLeavesTheCoinsAsTheyWere()
+    {
+        using Game game = ToBoard("EasyBtn", "Stage1Btn0", prefs: ("Coin", 15));
+        Assert.Equal(15, PlayerPrefs.GetInt("Coin"));
+    }
+
+    [Fact]
     public void BoardOfTheStageMatchesItsAtlasRegion()
     {
         using Game game = ToBoard("EasyBtn", "Stage1Btn0");

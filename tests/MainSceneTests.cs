@@ -36,6 +36,15 @@ public class MainSceneTests
     }
 
     [Fact]
+    public void NoAdsRestoredFromTheCloudOnAFirstLaunchLeavesNoBanner()
+    {
+        using Game game = new Game(g => g.Cloud("AdOff,1|Score,3|")).Start();
+        game.Run("wait 2");
+        Assert.True(PlayerPrefs.HasKey("AdOff"));
+        Assert.False(Services.Ads.BannerShown);
+    }
+
+    [Fact]
     public void FirstLaunchOfflineGivesCoinsAndHoldsTheIntro()
     {
         using Game game = new Game(offline: true).Start();
