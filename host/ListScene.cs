@@ -104,7 +104,8 @@ public static partial class Scenes
         lm.getStarEventPanel = Popup("StarEventPanel", canvas, "star_event_panel");
         lm.touchObj = Img("TouchObj", canvas, 60, 120, 100, 140, "finger").gameObject;
         lm.touchObj.SetActive(false);
-        lm.stageTouchObj = Img("StageTouchObj", canvas, -90, -240, 100, 140, "finger").gameObject;
+        // The stage view's first-launch finger points at stage 1005, whose board shows the pointer tutorial.
+        lm.stageTouchObj = Img("StageTouchObj", canvas, -90, 760, 100, 140, "finger").gameObject;
         lm.stageTouchObj.SetActive(false);
         lm.noTouchPanel = Img("NoTouchPanel", canvas, 0, 0, 1080, 1920, "no_touch").gameObject;
         lm.noTouchPanel.SetActive(false);

@@ -22,17 +22,19 @@ public static class Program
         return 0;
     }
 
-    /// <summary>Registers the scenes and opens the first one: Admin runs as the editor, any other
-    /// scene as a phone.</summary>
+    /// <summary>Registers the scenes and opens the first one, and runs its first frame, the one a
+    /// phone shows before a finger can come: Admin runs as the editor, any other scene as a phone.</summary>
     public static void Start(string scene)
     {
         Engine.Reset();
         Application.platform = scene == "Admin" ? RuntimePlatform.WindowsEditor : RuntimePlatform.Android;
         Scenes.Register();
         Engine.LoadScene(scene);
+        Engine.Step();
     }
 
-    /// <summary>Runs one command and returns what it prints (besides Debug.Log lines).</summary>
+    /// <summary>Runs one command and returns what it prints (besides Debug.Log lines). A press
+    /// acts inside the frame that follows it; a refused line runs no frame.</summary>
     public static string Run(string line)
     {
         string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -56,15 +58,21 @@ public static class Program
                 Button button = Find<Button>(w[1]);
                 if (button == null)
                     return "no active button " + w[1] + "\n";
-                if (button.interactable)
-                    button.onClick.Invoke();
+                Engine.NextFrame(() =>
+                {
+                    if (button.interactable)
+                        button.onClick.Invoke();
+                });
                 break;
             case "type":
                 InputField field = Find<InputField>(w[1]);
                 if (field == null)
                     return "no active input field " + w[1] + "\n";
-                field.text = string.Join(" ", w.Skip(2));
-                field.onEndEdit.Invoke(field.text);
+                Engine.NextFrame(() =>
+                {
+                    field.text = string.Join(" ", w.Skip(2));
+                    field.onEndEdit.Invoke(field.text);
+                });
                 break;
             case "wait":
                 for (int i = (int)Math.Round(Num(w[1]) / Time.deltaTime); i > 1 && !Application.isQuitting; i--)

@@ -192,6 +192,7 @@ public class AdminSceneTests : IDisposable
         string[] left = Enumerable.Range(0, 25).Select(i => i / 5 + "," + i % 5)
             .Except(Holes()).Except(new[] { "0,0", "1,0" }).OrderBy(c => c).ToArray();
         Assert.Equal(left, Marked());
+        game.Run("wait 0.02");
         Assert.True(Marks[0].transform.localScale.x < 0.1f);
         game.Run("wait 0.5");
         Assert.Equal(0.2f, Marks[0].transform.localScale.x, 3);

@@ -112,6 +112,13 @@ namespace UnityEngine
                             Wake(m);
         }
 
+        /// <summary>Runs the action in the next frame, after Start and Update, where the event
+        /// system handles a press.</summary>
+        public static void NextFrame(Action action)
+        {
+            nextFrame.Add(action);
+        }
+
         internal static void RequestScene(string name)
         {
             sceneToLoad = name;
