@@ -73,11 +73,6 @@ public static class Build
         return Rect(name, parent, x, y, w, h).gameObject.AddComponent<Text>();
     }
 
-    public static T Add<T>(GameObject go) where T : Component
-    {
-        return go.AddComponent<T>();
-    }
-
     public static Camera Camera()
     {
         GameObject go = Obj("Main Camera", null, 0, 0);

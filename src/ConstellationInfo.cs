@@ -16,13 +16,11 @@ public class ConstellationInfo : MonoBehaviour
     public Image[] starImgSet;
     public GameObject clearImg;
 
-    public Color starOnColor = Color.white;
-
     public void ClearImgSetting()
     {
         for (int i = 0; i < starImgSet.Length; i++)
         {
-            starImgSet[i].color = starOnColor;
+            starImgSet[i].color = Color.white;
         }
 
         clearImg.SetActive(true);
@@ -30,10 +28,10 @@ public class ConstellationInfo : MonoBehaviour
 
     public void NoClearImgSetting(bool[] stageClearCheck)
     {
-        for (int i = 0; i < stageClearCheck.Length && i < starImgSet.Length; i++)
+        for (int i = 0; i < stageClearCheck.Length; i++)
         {
             if (stageClearCheck[i])
-                starImgSet[i].color = starOnColor;
+                starImgSet[i].color = Color.white;
         }
 
         clearImg.SetActive(false);

@@ -231,7 +231,7 @@ public class AdminSceneTests : IDisposable
         Press(game, 0, 3);
         game.Run("type MapInput 1002");
         Assert.Empty(Admin.dummyPosList);
-        Assert.Empty(Engine.Objects.Where(g => g.name == "Pointer(Clone)"));
+        Assert.DoesNotContain(Engine.Objects, g => g.name == "Pointer(Clone)");
         Draw(game, Full);
         game.Run("click FinishBtn");
         Assert.Empty(Admin.posList);

@@ -10,7 +10,7 @@ public class GameSceneTests
 {
     /// <summary>A later launch that opens a stage from its chapter's stage line; the intro runs
     /// unless skipped.</summary>
-    public static Game ToBoard(string level, string stage, bool skip = true, params (string, object)[] prefs)
+    internal static Game ToBoard(string level, string stage, bool skip = true, params (string, object)[] prefs)
     {
         Game game = new Game(g => g.Prefs(new[] { ("FirstStart", (object)3) }.Concat(prefs).ToArray())).Start();
         string chapter = level.Replace("Btn", "Chapter1");
@@ -20,10 +20,10 @@ public class GameSceneTests
         return game;
     }
 
-    public static GameManager Board { get { return Game.Find<GameManager>("GameManager"); } }
+    internal static GameManager Board { get { return Game.Find<GameManager>("GameManager"); } }
 
     /// <summary>The screen point over a tile, wherever the board is.</summary>
-    public static string At(int x, int y)
+    internal static string At(int x, int y)
     {
         Vector3 p = Camera.main.WorldToScreenPoint(Board.tileObjSet[x, y].transform.position);
         return ((int)p.x) + " " + ((int)p.y);
@@ -31,7 +31,7 @@ public class GameSceneTests
 
     /// <summary>Cells from the start cell along digits of the save format (1 left, 2 right, 3 up,
     /// 4 down).</summary>
-    public static List<(int x, int y)> Cells(int x, int y, string digits)
+    internal static List<(int x, int y)> Cells(int x, int y, string digits)
     {
         List<(int, int)> cells = new List<(int, int)> { (x, y) };
         foreach (char d in digits)
@@ -44,7 +44,7 @@ public class GameSceneTests
     }
 
     /// <summary>Draws the given steps from the start cell with one finger and lifts it.</summary>
-    public static void Draw(Game game, string digits, bool lift = true)
+    internal static void Draw(Game game, string digits, bool lift = true)
     {
         List<(int x, int y)> cells = Cells(Board.startX, Board.startY, digits);
         game.Run("down " + At(cells[0].x, cells[0].y));

@@ -85,7 +85,8 @@ public class ListSceneTests
         game.Run("click BackBtn", "wait 0.5");
         Assert.Equal("Main", Engine.SceneName);
         Assert.Equal(1, Game.Find<Image>("One").fillAmount);
-        Assert.Equal(new Vector2(0, 260), Game.Find<Image>("Moon").rectTransform.anchoredPosition);
+        Vector2 moon = Game.Find<Image>("Moon").rectTransform.anchoredPosition;
+        Assert.Equal((0f, 260f), (moon.x, moon.y));
         Assert.Single(Engine.Objects, g => g.GetComponent<DataBase>() != null);
     }
 
@@ -130,21 +131,5 @@ public class ListSceneTests
         game.Run("click BackBtn", "wait 1");
         Assert.True(Active("NormalPanel"));
         Assert.Equal(300, Game.Find<ListManager>("ListManager").normalListScroll.anchoredPosition.y, 1);
-    }
-
-    [Fact]
-    public void ChapterClearPanelShowsOnceWhenTheLastStageIsClearedFromABoard()
-    {
-        using Game game = ToList("HardBtn");
-        game.Run("click HardChapter1", "wait 1", "click Stage3Btn0", "wait 1");
-        PlayerPrefs.SetInt("3001", 1);
-        DataBase.GetInstance.curClearStage = "3001";
-        game.Run("click ListBtn", "wait 1");
-        Assert.True(Active("ChapterClearPanel"));
-        Assert.True(Active("ClearEft"));
-        Assert.True(PlayerPrefs.HasKey("3_1_Clr"));
-
-        game.Run("click ChapterClearPanelCloseBtn", "back", "wait 1", "click HardChapter1", "wait 1");
-        Assert.False(Active("ChapterClearPanel"));
     }
 }

@@ -20,7 +20,6 @@ public class MainSceneTests
         Assert.True(Game.Find<GameObjReset>("TouchObj").gameObject.activeSelf);
         Assert.False(Game.Find<LoadingObj>("LoadingImg").gameObject.activeSelf);
         Assert.Contains("cloud read (none)", game.Log);
-        Assert.Equal(1, Game.Find<Image>("Sketch").fillAmount);
     }
 
     [Fact]

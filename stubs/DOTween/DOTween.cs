@@ -9,7 +9,7 @@ using V4 = System.Numerics.Vector4;
 
 namespace DG.Tweening
 {
-    public enum Ease { Unset, Linear, InQuad, OutQuad, OutSine, InBack, OutBack }
+    public enum Ease { Linear, InQuad, OutQuad, OutSine, InBack, OutBack }
 
     public enum LoopType { Restart, Yoyo }
 
@@ -198,7 +198,7 @@ namespace DG.Tweening
         static Color K(V4 v) { return new Color(v.X, v.Y, v.Z, v.W); }
 
         /// <summary>Kills the target's tweens; a null target does nothing.</summary>
-        public static int DOKill(this Component target, bool complete = false)
+        public static int DOKill(this Component target)
         {
             return target is null ? 0 : DOTween.Kill(target);
         }

@@ -25,10 +25,6 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) { return !(o is null) && !o.destroyed; }
 
-        public override bool Equals(object other) { return ReferenceEquals(this, other); }
-
-        public override int GetHashCode() { return base.GetHashCode(); }
-
         public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -137,8 +133,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
 
         public Transform transform { get { return gameObject.transform; } }
-
-        public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }

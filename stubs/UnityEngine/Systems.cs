@@ -44,7 +44,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform { WindowsEditor, Android, IPhonePlayer }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public enum SystemLanguage { English, Japanese, Korean }
 
@@ -165,9 +165,9 @@ namespace UnityEngine
         public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public struct Touch
     {
@@ -260,13 +260,12 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 p)
         {
             Vector3 o = ScreenToWorldPoint(p);
-            return new Ray(new Vector3(o.x, o.y, transform.position.z), new Vector3(0, 0, 1));
+            return new Ray(new Vector3(o.x, o.y, transform.position.z));
         }
     }
 
     public class BoxCollider : Behaviour
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
@@ -283,7 +282,7 @@ namespace UnityEngine
                 if (box == null || !box.enabled || !go.activeInHierarchy)
                     continue;
                 Vector3 s = Vector3.Scale(box.size, go.transform.lossyScale);
-                Vector3 c = go.transform.position + Vector3.Scale(box.center, go.transform.lossyScale);
+                Vector3 c = go.transform.position;
                 if (Math.Abs(ray.origin.x - c.x) > Math.Abs(s.x) / 2 || Math.Abs(ray.origin.y - c.y) > Math.Abs(s.y) / 2)
                     continue;
                 float d = Math.Max(0, c.z - Math.Abs(s.z) / 2 - ray.origin.z);
@@ -298,14 +297,12 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public float width;
-        public float height;
+        public float width = 100;
+        public float height = 100;
 
-        public Sprite(string name, float width = 100, float height = 100)
+        public Sprite(string name)
         {
             this.name = name;
-            this.width = width;
-            this.height = height;
         }
     }
 
