@@ -633,8 +633,14 @@ public class AdminManager : MonoBehaviour
             {
                 // When the ray misses the tiles, the pointer position relative to the end tile is
                 // compared against half its width. This lets drawing continue past gaps. The
-                // width-1 and height-1 checks keep the next index inside the arrays.
+                // width-1 and height-1 checks keep the next index inside the arrays. A press that
+                // left its free tile before the path began has no end tile to go from.
                 GameBoardPosChange();
+
+                if (posList.Count == 0)
+                {
+                    return;
+                }
 
                 GameManager.PosSet endTile = posList[posList.Count - 1];
 
@@ -1939,8 +1945,13 @@ public class AdminManager : MonoBehaviour
             {
                 GameBoardPosChange();
 
-                // This mirrors PosChange. It assumes the dummy path is not empty when the ray
-                // misses.
+                // This mirrors PosChange. A press on the dummy's first tile empties it, so it may
+                // have no end tile yet.
+                if (dummyPosList.Count == 0)
+                {
+                    return;
+                }
+
                 GameManager.PosSet endTile = dummyPosList[dummyPosList.Count - 1];
 
                 float size = tileObjSet[endTile.xPos, endTile.yPos].transform.lossyScale.x * 0.5f;

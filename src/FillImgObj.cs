@@ -49,14 +49,13 @@ public class FillImgObj : MonoBehaviour
         yield return null;
 
         // One step per frame, scaled by fillSpeed. At fillSpeed 1 a full fill takes about 1 s.
-        // Image clamps fillAmount to 1, which is what stops the recursion.
-        if (myImage.fillAmount <= 1)
+        // Image clamps fillAmount to 1, where the recursion stops and the full image may fade out.
+        if (myImage.fillAmount < 1)
         {
             myImage.fillAmount += Time.deltaTime * fillSpeed;
             StartCoroutine(FillStart());
         }
-
-        if (myImage.fillAmount == 1)
+        else if (myImage.fillAmount == 1)
         {
             if(remove == true)
             {

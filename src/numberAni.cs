@@ -18,11 +18,13 @@ public class numberAni : MonoBehaviour
 
     private void OnEnable()
     {
-        // Kills the tweens from an earlier enable so they do not fight the restart from 0.
+        // Kills the tweens from an earlier enable, the image's fade too, so they do not fight the
+        // restart from 0.
         this.gameObject.transform.DOKill();
         this.gameObject.transform.localScale = Vector2.zero;
 
         myImage = this.gameObject.GetComponent<Image>();
+        myImage.DOKill();
         // Adding 1 to alpha brings back full opacity after an earlier fade. Color clamps the value
         // to 1.
         myImage.color = myImage.color + new Color(0,0,0,1) ;

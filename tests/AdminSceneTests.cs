@@ -135,6 +135,21 @@ public class AdminSceneTests : IDisposable
     }
 
     [Fact]
+    public void AMouseLeavingTheBoardBeforeAPathOrDummyHasAnEndDrawsNothingAndDrawingGoesOn()
+    {
+        using Game game = On1002();
+        // 156 300 is below the board, over its background.
+        game.Run("down " + At(0, 0), "move 156 300", "up");
+        Assert.Empty(Admin.posList);
+        Draw(game, "0,0 0,1 0,2 0,3 1,3");
+        Press(game, 0, 1);
+        game.Run("down " + At(0, 2), "move 156 300", "up");
+        Assert.Empty(Admin.dummyPosList);
+        Draw(game, "0,1 0,2 0,3");
+        Assert.Equal("0,0 0,1 0,2 0,3", Cells(Admin.posList));
+    }
+
+    [Fact]
     public void AClickOnAnEarlierTileSplitsItsTailAsAPurpleDummyAndDrawingIntoItGraftsIt()
     {
         using Game game = On1002();

@@ -68,6 +68,24 @@ public class MainSceneTests
     }
 
     [Fact]
+    public void FingerLineFadesOnceWhenFullAndItsReplayedNumberOutlivesTheOldFade()
+    {
+        using Game game = new Game(offline: true).Start();
+        // Set as a scene may: the line fades once full; the number pops once and fades 9.5 s
+        // later, after the finger's ten-second replay has restarted it.
+        FillImgObj line = Game.Find<FillImgObj>("FingerLine");
+        line.remove = true;
+        numberAni number = Game.Find<numberAni>("FingerNumber");
+        (number.loop, number.remove, number.removeDelayTime) = (false, true, 9.5f);
+        game.Run("wait 2.6");
+        Assert.True(Game.Find<GameObjReset>("TouchObj").gameObject.activeSelf);
+        game.Run("wait 3");
+        Assert.Equal(0, line.GetComponent<Image>().color.a);
+        game.Run("wait 8.5");
+        Assert.True(number.GetComponent<Image>().color.a >= 1);
+    }
+
+    [Fact]
     public void LaterLaunchPlaysTheIntro()
     {
         using Game game = new Game(g => g.Prefs(("FirstStart", 1), ("Coin", 3))).Start();
