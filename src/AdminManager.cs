@@ -86,8 +86,6 @@ public class AdminManager : MonoBehaviour
         yield return null;
 
         MapDataLoad();
-        int mapSizeWidth = Mathf.FloorToInt(source.width);
-        int mapSizeHeight = Mathf.FloorToInt(source.height);
 
         pointerList.Clear();
         TileSettingStart();
@@ -288,8 +286,7 @@ public class AdminManager : MonoBehaviour
 
     void DragStart()
     {
-        Vector3 vec = Vector3.zero;
-        vec = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+        Vector3 vec = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
 
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -1147,8 +1144,7 @@ public class AdminManager : MonoBehaviour
     {
         if (gameBoard.transform.localScale.x > 1f && posList.Count > 0)
         {
-            Vector3 mousePos = Vector3.zero;
-            mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
             // While drawing near the view edge, the zoomed board scrolls by 1.5 units per second.
             // It is then reclamped by MapPosCheck.
@@ -1193,8 +1189,7 @@ public class AdminManager : MonoBehaviour
             }
         }
 
-        string fileName = null;
-        fileName = "Save_" + key.ToString();
+        string fileName = "Save_" + key.ToString();
 
         // totTIleNum is never raised by the empty loop above, so this branch always deletes the
         // save key.
@@ -1217,11 +1212,11 @@ public class AdminManager : MonoBehaviour
     private void MapDataLoad()
     {
         // When no stage was chosen before this scene, the inspector's key selects the stage. That
-        // key must exist in mapData, or the cast gets null.
+        // key must exist in mapData.
         if (DataBase.GetInstance.curStageData == null)
         {
             DataBase.GetInstance.curStage = key.ToString();
-            DataBase.GetInstance.curStageData = (DataBase.MapData)DataBase.GetInstance.mapData[key.ToString()];
+            DataBase.GetInstance.curStageData = DataBase.GetInstance.mapData[key.ToString()];
         }
 
         mapData = DataBase.GetInstance.curStageData;
@@ -1254,7 +1249,7 @@ public class AdminManager : MonoBehaviour
         // Apply is called before GetPixel is read again. TileReset relies on the arrays already
         // built by TileSettingStart having the current width and height.
         source.Apply();
-        int sourceYSize = Mathf.FloorToInt(source.height);
+        int sourceYSize = source.height;
 
         for (int i = 0; i < width; i++)
         {
@@ -1263,7 +1258,7 @@ public class AdminManager : MonoBehaviour
                 // Atlas rows count from the bottom, so row yPos measured from the top maps to
                 // sourceYSize - yPos - height + j. Example: an atlas 100 high with yPos 10 and
                 // height 20 reads rows 70 to 89.
-                colorSet[i, j] = source.GetPixel(xPos + (i), sourceYSize - yPos - height + (j));
+                colorSet[i, j] = source.GetPixel(xPos + i, sourceYSize - yPos - height + j);
                 // Pure white and fully clear pixels mean no tile. Every other color becomes an
                 // active tile tinted with that color.
                 if (colorSet[i, j] != Color.white && colorSet[i, j] != Color.clear)
@@ -1284,7 +1279,7 @@ public class AdminManager : MonoBehaviour
         colorSet = new Color[width, height];
         tileObjSet = new GameObject[width, height];
         tileInfoSet = new TileInfo[width, height];
-        int sourceYSize = Mathf.FloorToInt(source.height);
+        int sourceYSize = source.height;
 
         for (int i = 0; i < width; i++)
         {
@@ -1388,7 +1383,7 @@ public class AdminManager : MonoBehaviour
         hint.AppendChild(newMap);
         // This writes into the project's Resources folder under Application.dataPath. The path
         // is only meaningful where that folder exists on disk.
-        string path = string.Format(Application.dataPath + "/Resources/Xml/hint.xml");
+        string path = Application.dataPath + "/Resources/Xml/hint.xml";
         doc.Save(path);
 
         RemoveAllList();

@@ -81,11 +81,7 @@ public class ChapterManager : MonoBehaviour
 
     public void OnClick()
     {
-        int levelCurretnt = (int)mapLevel;
-
         Singleton<SoundManager>.GetInstance.playEFT(Singleton<SoundManager>.GetInstance.eft_BtnClick);
-
-        string str = levelCurretnt.ToString() + "_Ch" + chapterNum;
 
         Singleton<DataBase>.GetInstance.curChapterNormalKeyArr = stageKeySet;
         Singleton<DataBase>.GetInstance.curChapterStarKeyArr = starStage;
@@ -102,9 +98,7 @@ public class ChapterManager : MonoBehaviour
         Singleton<DataBase>.GetInstance.curListScrollPos = listManager.ChapterPos();
 
         // The stage panel grows out of this button's position.
-        Vector3 newPos = this.gameObject.transform.position;
-
-        listManager.stageStartPos = newPos;
+        listManager.stageStartPos = this.gameObject.transform.position;
         listManager.StagePanelOn(stageKeySet,
                                  starStage,
                                  stageMode);

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using UnityEngine.EventSystems;
-using System.Runtime.CompilerServices;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
 
@@ -230,9 +229,6 @@ public class GameManager : MonoBehaviour
         // This must run before the arrays are sized, because it is what sets width, height, the
         // atlas source, the start cell and the hint string.
         MapDataLoad();
-
-        int mapSizeWidth = Mathf.FloorToInt(source.width);
-        int mapSizeHeight = Mathf.FloorToInt(source.height);
 
         colorSet = new Color[width, height];
 
@@ -489,8 +485,7 @@ public class GameManager : MonoBehaviour
             return;
         }
         
-        Vector3 screenPos = Vector3.zero;
-        screenPos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
+        Vector3 screenPos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
 
         if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
         {
@@ -731,9 +726,7 @@ public class GameManager : MonoBehaviour
         }
         RaycastHit hit;
 
-        Ray ray;
-
-        ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
         if(Physics.Raycast(ray, out hit, 100f))
         {
@@ -831,9 +824,7 @@ public class GameManager : MonoBehaviour
         }
         RaycastHit hit;
 
-        Ray ray;
-
-        ray = Camera.main.ScreenPointToRay(mousePos);
+        Ray ray = Camera.main.ScreenPointToRay(mousePos);
 
         if(Physics.Raycast(ray, out hit, 100f))
         {
@@ -904,9 +895,7 @@ public class GameManager : MonoBehaviour
         }
         RaycastHit hit;
 
-        Ray ray;
-
-        ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
         if(Physics.Raycast(ray, out hit, 100f))
         {
@@ -986,9 +975,7 @@ public class GameManager : MonoBehaviour
         
         RaycastHit hit;
 
-        Ray ray;
-
-        ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 
         if(Physics.Raycast(ray, out hit, 100f))
         {
@@ -1281,7 +1268,7 @@ public class GameManager : MonoBehaviour
 
             // Direction pairs not listed here (only immediate reversals, which PositionChange
             // turns into undo) leave the prefab's default sprite.
-            if((int)dirSet[dirSet.Count - 2] == (int)DIRECTION.START)
+            if(dirSet[dirSet.Count - 2] == DIRECTION.START)
             {
                 if(dirSet[dirSet.Count - 1] == DIRECTION.LEFT)
                 {
@@ -1379,9 +1366,7 @@ public class GameManager : MonoBehaviour
     {
         if(gameBoard.transform.localScale.x > 1f && posList.Count > 0)
         {
-            Vector3 curMousePos = Vector3.zero;
-
-            curMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            Vector3 curMousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             float moveVal = Time.deltaTime * 1.5f;
             //최소 x값보다 작을때
             if(curMousePos.x <= viewMinPos.x)
@@ -1417,14 +1402,11 @@ public class GameManager : MonoBehaviour
     void DataSave()
     {
         string saveData = null;
-        int i = 0;
-        for (i = 0; i < dirSet.Count; i++) {
+        for (int i = 0; i < dirSet.Count; i++) {
             saveData += ((int)dirSet[i]).ToString();
         }
 
-        string saveDataPrefsName = null;
-
-        saveDataPrefsName = "Save_" + key.ToString();
+        string saveDataPrefsName = "Save_" + key.ToString();
 
         if(saveData != null)
         {
@@ -1447,9 +1429,7 @@ public class GameManager : MonoBehaviour
     IEnumerator DataLoad()
     {
         noTileSound = true;
-        string saveDataPrefsName = null;
-
-        saveDataPrefsName = "Save_" + key.ToString();
+        string saveDataPrefsName = "Save_" + key.ToString();
         if(PlayerPrefs.HasKey(saveDataPrefsName))
         {
             char[] hintChar = PlayerPrefs.GetString(saveDataPrefsName).ToCharArray();
@@ -1556,9 +1536,7 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.SetInt(chKey, 1);
         }
 
-        string saveDataPrefsName = null;
-
-        saveDataPrefsName = "Save_" + key.ToString();
+        string saveDataPrefsName = "Save_" + key.ToString();
         PlayerPrefs.DeleteKey(saveDataPrefsName);
         PlayerPrefs.Save();
 
@@ -1769,9 +1747,7 @@ public class GameManager : MonoBehaviour
         }
         
         noTileSound = true;
-        string saveDataPrefsName = null;
-
-        saveDataPrefsName = "Save_" + key.ToString();
+        string saveDataPrefsName = "Save_" + key.ToString();
         if(PlayerPrefs.HasKey(saveDataPrefsName))
         {
             char[] hintChar = PlayerPrefs.GetString(saveDataPrefsName).ToCharArray();
@@ -1831,7 +1807,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     void TileSettingStart()
     {
-        int sourceHeight = Mathf.FloorToInt(source.height);
+        int sourceHeight = source.height;
         
         for(int i = 0; i < width; i++)
         {
@@ -1959,7 +1935,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            if((int)hintDirSet[hintDirSet.Count - 2] == (int)DIRECTION.START)
+            if(hintDirSet[hintDirSet.Count - 2] == DIRECTION.START)
             {
                 if(hintDirSet[hintDirSet.Count - 1] == DIRECTION.LEFT)
                 {
@@ -2270,9 +2246,7 @@ public class GameManager : MonoBehaviour
     {
         SoundManager.GetInstance.playEFT(SoundManager.GetInstance.eft_BtnClick);
         
-        string saveDataPrefsName = null;
-
-        saveDataPrefsName = "Save_" + key.ToString();
+        string saveDataPrefsName = "Save_" + key.ToString();
         PlayerPrefs.DeleteKey(saveDataPrefsName);
         PlayerPrefs.Save();
 

@@ -550,9 +550,7 @@ public class ListManager : MonoBehaviour
     /// </summary>
     private void ChapterClearCheck()
     {
-        string str = "";
-
-        str = ((int)Singleton<DataBase>.GetInstance.curMap).ToString() + "_" +
+        string str = ((int)Singleton<DataBase>.GetInstance.curMap).ToString() + "_" +
                      Singleton<DataBase>.GetInstance.curChapter.ToString() + "_Clr";
 
         if (PlayerPrefs.HasKey(str))
@@ -607,13 +605,13 @@ public class ListManager : MonoBehaviour
         }
         else if (height / width > 1.3433334f)
         {
-            line1Scroll.anchoredPosition = new Vector3(0, -690); ;
+            line1Scroll.anchoredPosition = new Vector3(0, -690);
             line2Scroll.anchoredPosition = new Vector3(0, -690);
             line3Scroll.anchoredPosition = new Vector3(0, -690);
         }
         else
         {
-            line1Scroll.anchoredPosition = new Vector3(0, -690); ;
+            line1Scroll.anchoredPosition = new Vector3(0, -690);
             line2Scroll.anchoredPosition = new Vector3(0, -690);
             line3Scroll.anchoredPosition = new Vector3(0, -690);
         }

@@ -60,7 +60,7 @@ public class OptionManager : MonoBehaviour
         // Clears the delegate before adding to it, so only this instance's handler stays
         // registered after a scene reload.
         Singleton<Purchaser>.GetInstance.OptionSettingDelegate = null;
-        Singleton<Purchaser>.GetInstance.OptionSettingDelegate += new Purchaser.HintSetting(InAppShopSetting);
+        Singleton<Purchaser>.GetInstance.OptionSettingDelegate += InAppShopSetting;
     }
 
     public void OptionOnOff()
