@@ -84,7 +84,7 @@ public class GameUIManager : MonoBehaviour
 	private IEnumerator AdViewCount()
 	{
 		yield return new WaitForSeconds(1f);
-		if (Singleton<DataBase>.GetInstance.adTimeCount < 600)
+		if (Singleton<DataBase>.GetInstance.adTimeCount < DataBase.adViewMaxTime)
 		{
 			Singleton<DataBase>.GetInstance.adTimeCount++;
 
@@ -197,19 +197,19 @@ public class GameUIManager : MonoBehaviour
 	private void ShowAd()
 	{
 		// 클리어한 스테이지가 6단계 이상일 때 광고 표시
-		if (Singleton<DataBase>.GetInstance.adClearCount >= 6)
+		if (Singleton<DataBase>.GetInstance.adClearCount >= DataBase.adViewMaxClearCount)
 		{
 			Singleton<GPGSMng>.GetInstance.ShowInterstitialAd();
 		}
-		else if (Singleton<DataBase>.GetInstance.adTimeCount < 100)
+		else if (Singleton<DataBase>.GetInstance.adTimeCount < DataBase.adViewMinTime)
 		{
 			return;
 		}
-		else if (Singleton<DataBase>.GetInstance.adTimeCount >= 600)
+		else if (Singleton<DataBase>.GetInstance.adTimeCount >= DataBase.adViewMaxTime)
 		{
 			Singleton<GPGSMng>.GetInstance.ShowInterstitialAd();
 		}
-		else if (Singleton<DataBase>.GetInstance.adClearCount >= 4)
+		else if (Singleton<DataBase>.GetInstance.adClearCount >= DataBase.adViewMinClearCount)
 		{
 			Singleton<GPGSMng>.GetInstance.ShowInterstitialAd();
 		}
@@ -222,43 +222,43 @@ public class GameUIManager : MonoBehaviour
 	{
 		int a = PlayerPrefs.GetInt("Score");
 
-		if (a >= 37000)
+		if (a >= DataBase.level10Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_37000");
 		}
-		if (a >= 30000)
+		if (a >= DataBase.level9Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_30000");
 		}
-		if(a>=25000)
+		if (a >= DataBase.level8Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_25000");
 		}
-		if (a >= 20000)
+		if (a >= DataBase.level7Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_20000");
 		}
-		if (a >= 15000)
+		if (a >= DataBase.level6Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_15000");
 		}
-		if (a >= 10000)
+		if (a >= DataBase.level5Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_10000");
 		}
-		if (a >= 5000)
+		if (a >= DataBase.level4Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_5000");
 		}
-		if (a >= 2000)
+		if (a >= DataBase.level3Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_2000");
 		}
-		if (a >= 500)
+		if (a >= DataBase.level2Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_500");
 		}
-		if (a >= 1)
+		if (a >= DataBase.level1Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_1");
 		}

@@ -145,7 +145,7 @@ public class ListManager : MonoBehaviour
 
         // The rating popup appears only when the stored clear count equals exactly 25 or 151, and
         // only while RatePopupOn is still 0.
-        if (clearCount == 25 || clearCount == 151)
+        if (clearCount == DataBase.firstRatePopupOnNum || clearCount == 151)
         {
             if (PlayerPrefs.GetInt("RatePopupOn") == 0)
             {

@@ -135,7 +135,7 @@ public class MainManager : MonoBehaviour
             if (Application.platform == RuntimePlatform.WindowsEditor)
             {
                 PlayerPrefs.SetInt("FirstStart", 1);
-                PlayerPrefs.SetInt("Coin", 15);
+                PlayerPrefs.SetInt("Coin", DataBase.startCoin);
                 PlayerPrefs.Save();
                 GPGSMng.GetInstance.AdmobOn();
                 startEvent.EventStart();
@@ -151,7 +151,7 @@ public class MainManager : MonoBehaviour
                 else
                 {
                     PlayerPrefs.SetInt("FirstStart", 1);
-                    PlayerPrefs.SetInt("Coin", 15);
+                    PlayerPrefs.SetInt("Coin", DataBase.startCoin);
                     PlayerPrefs.Save();
                     // Offline, the intro is held for 2.5 s before it starts.
                     yield return new WaitForSeconds(2.5f);
@@ -180,7 +180,7 @@ public class MainManager : MonoBehaviour
                 loadingImgSet.GetComponent<LoadingObj>().CloseLoadingImg();
                 GPGSMng.GetInstance.AdmobOn();
                 PlayerPrefs.SetInt("FirstStart", 1);
-                PlayerPrefs.SetInt("Coin", 15);
+                PlayerPrefs.SetInt("Coin", DataBase.startCoin);
                 touchObj.SetActive(true);
                 startEvent.EventStart();
             } 
@@ -204,7 +204,7 @@ public class MainManager : MonoBehaviour
         GPGSMng.GetInstance.AdmobOn();
         if(success== false)
         {
-            PlayerPrefs.SetInt("Coin", 15);
+            PlayerPrefs.SetInt("Coin", DataBase.startCoin);
         }
     }
 
