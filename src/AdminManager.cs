@@ -641,11 +641,11 @@ public class AdminManager : MonoBehaviour
 
                 GameManager.PosSet endTile = posList[posList.Count - 1];
 
-                float size = tileObjSet[endTile.xPos, endTile.yPos].transform.lossyScale.x * 0.5f;
+                float tileHalf = tileObjSet[endTile.xPos, endTile.yPos].transform.lossyScale.x * 0.5f;
                 Vector3 myPos = tileObjSet[endTile.xPos, endTile.yPos].transform.position;
                 Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-                if (mousePos.x > myPos.x + size)
+                if (mousePos.x > myPos.x + tileHalf)
                 {
                     if (endTile.xPos < width - 1)
                     {
@@ -653,7 +653,7 @@ public class AdminManager : MonoBehaviour
                     }
                 }
 
-                if (mousePos.x < myPos.x - size)
+                if (mousePos.x < myPos.x - tileHalf)
                 {
                     if (endTile.xPos > 0)
                     {
@@ -661,7 +661,7 @@ public class AdminManager : MonoBehaviour
                     }
                 }
 
-                if (mousePos.y > myPos.y + size)
+                if (mousePos.y > myPos.y + tileHalf)
                 {
                     if (endTile.yPos < height - 1)
                     {
@@ -669,7 +669,7 @@ public class AdminManager : MonoBehaviour
                     }
                 }
 
-                if (mousePos.y < myPos.y - size)
+                if (mousePos.y < myPos.y - tileHalf)
                 {
                     if (endTile.yPos > 0)
                     {
@@ -1181,7 +1181,7 @@ public class AdminManager : MonoBehaviour
     private void DataSave()
     {
         string saveInfo = null;
-        int totTIleNum = 0;
+        int totTileNum = 0;
         for (int i = 0; i < width; i++)
         {
             for (int j = 0; j < height; j++)
@@ -1191,9 +1191,9 @@ public class AdminManager : MonoBehaviour
 
         string fileName = "Save_" + key.ToString();
 
-        // totTIleNum is never raised by the empty loop above, so this branch always deletes the
+        // totTileNum is never raised by the empty loop above, so this branch always deletes the
         // save key.
-        if (totTIleNum != 0)
+        if (totTileNum != 0)
         {
             PlayerPrefs.SetString(fileName, saveInfo);
             PlayerPrefs.Save();
@@ -1294,12 +1294,12 @@ public class AdminManager : MonoBehaviour
 
                 // The combined scale of gameParent, gamePanel and gameBoard at creation sets the
                 // world size of the board. Tiles are placed at cell centers from gameParent's
-                // position, e.g. column 0 at size*0.5.
+                // position, e.g. column 0 at tileWidth*0.5.
                 float totScale = (gameParent.transform.localScale.x * gamePanel.transform.localScale.x) * gameBoard.transform.localScale.x;
-                float size = totScale / width;
-                float halfSize = totScale / height;
+                float tileWidth = totScale / width;
+                float tileHeight = totScale / height;
 
-                tileObjSet[i, j].transform.position = new Vector3(i * size + size * 0.5f, j * halfSize + halfSize * 0.5f, 0f) + gameParent.transform.position;
+                tileObjSet[i, j].transform.position = new Vector3(i * tileWidth + tileWidth * 0.5f, j * tileHeight + tileHeight * 0.5f, 0f) + gameParent.transform.position;
                 tileInfoSet[i, j] = tileObjSet[i, j].GetComponent<TileInfo>();
 
                 if (colorSet[i, j] != Color.white && colorSet[i, j] != Color.clear)
@@ -1949,11 +1949,11 @@ public class AdminManager : MonoBehaviour
 
                 GameManager.PosSet endTile = dummyPosList[dummyPosList.Count - 1];
 
-                float size = tileObjSet[endTile.xPos, endTile.yPos].transform.lossyScale.x * 0.5f;
+                float tileHalf = tileObjSet[endTile.xPos, endTile.yPos].transform.lossyScale.x * 0.5f;
                 Vector3 myPos = tileObjSet[endTile.xPos, endTile.yPos].transform.position;
                 Vector3 mousePos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
-                if (mousePos.x > myPos.x + size)
+                if (mousePos.x > myPos.x + tileHalf)
                 {
                     if (endTile.xPos < width - 1)
                     {
@@ -1961,7 +1961,7 @@ public class AdminManager : MonoBehaviour
                     }
                 }
 
-                if (mousePos.x < myPos.x - size)
+                if (mousePos.x < myPos.x - tileHalf)
                 {
                     if (endTile.xPos > 0)
                     {
@@ -1969,7 +1969,7 @@ public class AdminManager : MonoBehaviour
                     }
                 }
 
-                if (mousePos.y > myPos.y + size)
+                if (mousePos.y > myPos.y + tileHalf)
                 {
                     if (endTile.yPos < height - 1)
                     {
@@ -1977,7 +1977,7 @@ public class AdminManager : MonoBehaviour
                     }
                 }
 
-                if (mousePos.y < myPos.y - size)
+                if (mousePos.y < myPos.y - tileHalf)
                 {
                     if (endTile.yPos > 0)
                     {

@@ -82,17 +82,17 @@ public class CoinView : MonoBehaviour
     /// Only the amounts 5, 40, 120 and 350 have a prefab; any other amount shows nothing. While one
     /// popup is still animating, further calls are ignored.
     /// </summary>
-    public void PlusCoinAni(int num)
+    public void PlusCoinAni(int coin)
     {
         if(plusAniObj == null)
         {
-            if (num == DataBase.adViewCoin)
+            if (coin == DataBase.adViewCoin)
                 plusAniObj = Instantiate(plus5Obj);
-            else if (num == DataBase.addCoin1)
+            else if (coin == DataBase.addCoin1)
                 plusAniObj = Instantiate(plus40Obj);
-            else if (num == DataBase.addCoin2)
+            else if (coin == DataBase.addCoin2)
                 plusAniObj = Instantiate(plus120Obj);
-            else if (num == DataBase.addCoin3)
+            else if (coin == DataBase.addCoin3)
                 plusAniObj = Instantiate(plus350Obj);
             
 

@@ -154,10 +154,10 @@ public class DataBase : Singleton<DataBase>
         XmlDocument xmlDoc_IMG = new XmlDocument();
         xmlDoc_IMG.LoadXml(xml_IMG.ToString());
         XmlElement docEle_IMG = xmlDoc_IMG["data"];
-        XmlNodeList textureNodeList_IMG = docEle_IMG.GetElementsByTagName("img_atlas");
-        for (int i = 0; i < textureNodeList_IMG.Count; i++)
+        XmlNodeList atlasNodeList_IMG = docEle_IMG.GetElementsByTagName("img_atlas");
+        for (int i = 0; i < atlasNodeList_IMG.Count; i++)
         {
-            XmlNode curNode = textureNodeList_IMG[i];
+            XmlNode curNode = atlasNodeList_IMG[i];
 
             string atlasNum = curNode.Attributes["atlasCode"].Value;
             // Only img entries inside the atlas with atlasCode "2" are loaded; every other atlas
@@ -207,11 +207,11 @@ public class DataBase : Singleton<DataBase>
         XmlDocument xmlDoc_HINT = new XmlDocument();
         xmlDoc_HINT.LoadXml(xml_HINT.ToString());
         XmlElement docEle_HINT = xmlDoc_HINT["hint"];
-        XmlNodeList textureNodeList_HINT = docEle_HINT.GetElementsByTagName("map");
+        XmlNodeList mapNodeList_HINT = docEle_HINT.GetElementsByTagName("map");
         
-        for (int i = 0; i < textureNodeList_HINT.Count; i++)
+        for (int i = 0; i < mapNodeList_HINT.Count; i++)
         {
-            XmlNode hintNode = textureNodeList_HINT[i];
+            XmlNode hintNode = mapNodeList_HINT[i];
 
             string key = hintNode.Attributes["key"].Value;
             hintArr = hintNode.Attributes["arr"].Value;
@@ -253,7 +253,7 @@ public class DataBase : Singleton<DataBase>
             return;
         }
 
-        bool colonChk = false;
+        bool commaChk = false;
         string tempKey = null;
         string tempValue = null;
 
@@ -267,10 +267,10 @@ public class DataBase : Singleton<DataBase>
                 // Every comma switches to value mode until the next '|', so a key must not contain
                 // a comma.
                 if (data[i] == ',')
-                    colonChk = true;
+                    commaChk = true;
                 else
                 {
-                    if (colonChk == false)
+                    if (commaChk == false)
                         tempKey += data[i];
                     else
                         tempValue += data[i];
@@ -283,7 +283,7 @@ public class DataBase : Singleton<DataBase>
                 int tempValueInt = int.Parse(tempValue);
                 parseData.Add(tempKey, tempValueInt);
 
-                colonChk = false;
+                commaChk = false;
                 tempKey = null;
                 tempValue = null;
             }

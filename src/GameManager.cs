@@ -1432,45 +1432,45 @@ public class GameManager : MonoBehaviour
         string saveDataPrefsName = "Save_" + key.ToString();
         if(PlayerPrefs.HasKey(saveDataPrefsName))
         {
-            char[] hintChar = PlayerPrefs.GetString(saveDataPrefsName).ToCharArray();
+            char[] saveChar = PlayerPrefs.GetString(saveDataPrefsName).ToCharArray();
 
             // Any existing path is cleared first, because replaying on top of it would double the
             // pass counts.
             RemoveAllList();
 
-            int StartX = startX;
-            int StartY = startY;
+            int curPosX = startX;
+            int curPosY = startY;
 
-            for (int i = 0; i < hintChar.Length; i++)
+            for (int i = 0; i < saveChar.Length; i++)
             {
-                if(hintChar[i] == '0') // start
+                if(saveChar[i] == '0') // start
                 {
-                    tileInfoSet[StartX, StartY].ClossNum++;
+                    tileInfoSet[curPosX, curPosY].ClossNum++;
                     posList.Clear();
                     dirSet.Clear();
-                    posList.Add(new PosSet(StartX, StartY));
+                    posList.Add(new PosSet(curPosX, curPosY));
                     dirSet.Add(DIRECTION.START);
-                    DrawDragTile(StartX, StartY);
+                    DrawDragTile(curPosX, curPosY);
                 }
-                else if(hintChar[i] == '1') // left
+                else if(saveChar[i] == '1') // left
                 {
-                    StartX = StartX - 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosX = curPosX - 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
-                else if(hintChar[i] == '2') // right
+                else if(saveChar[i] == '2') // right
                 {
-                    StartX = StartX + 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosX = curPosX + 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
-                else if(hintChar[i] == '3') // up
+                else if(saveChar[i] == '3') // up
                 {
-                    StartY = StartY + 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosY = curPosY + 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
                 else // down
                 {
-                    StartY = StartY - 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosY = curPosY - 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
                 yield return null;
             }
@@ -1750,43 +1750,43 @@ public class GameManager : MonoBehaviour
         string saveDataPrefsName = "Save_" + key.ToString();
         if(PlayerPrefs.HasKey(saveDataPrefsName))
         {
-            char[] hintChar = PlayerPrefs.GetString(saveDataPrefsName).ToCharArray();
+            char[] saveChar = PlayerPrefs.GetString(saveDataPrefsName).ToCharArray();
 
             RemoveAllList();
 
-            int StartX = startX;
-            int StartY = startY;
+            int curPosX = startX;
+            int curPosY = startY;
 
-            for (int i = 0; i < hintChar.Length; i++)
+            for (int i = 0; i < saveChar.Length; i++)
             {
-                if(hintChar[i] == '0') // start
+                if(saveChar[i] == '0') // start
                 {
-                    tileInfoSet[StartX, StartY].ClossNum++;
+                    tileInfoSet[curPosX, curPosY].ClossNum++;
                     posList.Clear();
                     dirSet.Clear();
-                    posList.Add(new PosSet(StartX, StartY));
+                    posList.Add(new PosSet(curPosX, curPosY));
                     dirSet.Add(DIRECTION.START);
-                    DrawDragTile(StartX, StartY);
+                    DrawDragTile(curPosX, curPosY);
                 }
-                else if(hintChar[i] == '1') // left
+                else if(saveChar[i] == '1') // left
                 {
-                    StartX = StartX - 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosX = curPosX - 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
-                else if(hintChar[i] == '2') // right
+                else if(saveChar[i] == '2') // right
                 {
-                    StartX = StartX + 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosX = curPosX + 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
-                else if(hintChar[i] == '3') // up
+                else if(saveChar[i] == '3') // up
                 {
-                    StartY = StartY + 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosY = curPosY + 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
                 else // down
                 {
-                    StartY = StartY - 1;
-                    PositionChange(new PosSet(StartX, StartY));
+                    curPosY = curPosY - 1;
+                    PositionChange(new PosSet(curPosX, curPosY));
                 }
             }
             noTileSound = false;
@@ -1864,19 +1864,19 @@ public class GameManager : MonoBehaviour
     /// </summary>
     IEnumerator StartTileEvent(float xSize) // xSize = 타일의 x크기.
     {
-        float myNum = 0;
+        float stepDelay = 0;
 
         if(width == 5)
         {
-            myNum = 0.2f;
+            stepDelay = 0.2f;
         }
         else if(width == 10)
         {
-            myNum = 0.12f;
+            stepDelay = 0.12f;
         }
         else if(width == 15)
         {
-            myNum = 0.08f;
+            stepDelay = 0.08f;
         }
 
         for(int i = 0; i < width; i++)
@@ -1886,7 +1886,7 @@ public class GameManager : MonoBehaviour
                 tileObjSet[i, j].transform.DOScale(xSize, 0.5f); 
                 tileObjSet[j, i].transform.DOScale(xSize, 0.5f); 
             }
-            yield return new WaitForSeconds(myNum);
+            yield return new WaitForSeconds(stepDelay);
         }
 
         yield return new WaitForSeconds(0.2f);

@@ -95,15 +95,15 @@ public class GameUIManager : MonoBehaviour
 	}
 	private void ViewSizeCheck()
 	{
-		float widthRate = Screen.width;
-		float heightRate = Screen.height;
+		float width = Screen.width;
+		float height = Screen.height;
 
 		// Height over width, e.g. 1920 / 1080 = 1.78 takes the first branch with orthographic size
 		// 5.
-		float widthHeightRate = heightRate / widthRate;
+		float heightWidthRate = height / width;
 
 		// 세로/가로 비율 1.61 초과
-		if (widthHeightRate > 1.61f)
+		if (heightWidthRate > 1.61f)
 		{
 			// 카메라 위치
 			mainCamera.transform.position = new Vector3(2.5f, 2f, -20);
@@ -111,7 +111,7 @@ public class GameUIManager : MonoBehaviour
 			mainCamera.orthographicSize = 5f;
 		}
 		// 세로/가로 비율 1.51 초과
-		else if (widthHeightRate > 1.51f)
+		else if (heightWidthRate > 1.51f)
 		{
 			// 카메라 위치
 			mainCamera.transform.position = new Vector3(2.5f, 2.1f, -20);
@@ -120,7 +120,7 @@ public class GameUIManager : MonoBehaviour
 
 		}
 		// 세로/가로 비율 1.343 초과
-		else if (widthHeightRate > 1.3433334f)
+		else if (heightWidthRate > 1.3433334f)
 		{
 			// 카메라 위치
 			mainCamera.transform.position = new Vector3(2.5f, 2.1f, -20);
@@ -220,45 +220,45 @@ public class GameUIManager : MonoBehaviour
 	/// </summary>
 	private void GoogleAchievementsSetting()
 	{
-		int a = PlayerPrefs.GetInt("Score");
+		int score = PlayerPrefs.GetInt("Score");
 
-		if (a >= DataBase.level10Score)
+		if (score >= DataBase.level10Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_37000");
 		}
-		if (a >= DataBase.level9Score)
+		if (score >= DataBase.level9Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_30000");
 		}
-		if (a >= DataBase.level8Score)
+		if (score >= DataBase.level8Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_25000");
 		}
-		if (a >= DataBase.level7Score)
+		if (score >= DataBase.level7Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_20000");
 		}
-		if (a >= DataBase.level6Score)
+		if (score >= DataBase.level6Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_15000");
 		}
-		if (a >= DataBase.level5Score)
+		if (score >= DataBase.level5Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_10000");
 		}
-		if (a >= DataBase.level4Score)
+		if (score >= DataBase.level4Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_5000");
 		}
-		if (a >= DataBase.level3Score)
+		if (score >= DataBase.level3Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_2000");
 		}
-		if (a >= DataBase.level2Score)
+		if (score >= DataBase.level2Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_500");
 		}
-		if (a >= DataBase.level1Score)
+		if (score >= DataBase.level1Score)
 		{
 			Singleton<GPGSMng>.GetInstance.PostAchievement("ACHIEVEMENT_ID_SCORE_1");
 		}

@@ -550,10 +550,10 @@ public class ListManager : MonoBehaviour
     /// </summary>
     private void ChapterClearCheck()
     {
-        string str = ((int)Singleton<DataBase>.GetInstance.curMap).ToString() + "_" +
+        string clearKey = ((int)Singleton<DataBase>.GetInstance.curMap).ToString() + "_" +
                      Singleton<DataBase>.GetInstance.curChapter.ToString() + "_Clr";
 
-        if (PlayerPrefs.HasKey(str))
+        if (PlayerPrefs.HasKey(clearKey))
         {
             return;
         }
@@ -576,7 +576,7 @@ public class ListManager : MonoBehaviour
 
             if (clrCount == Singleton<DataBase>.GetInstance.curChapterNormalKeyArr.Length)
             {
-                PlayerPrefs.SetInt(str, 1);
+                PlayerPrefs.SetInt(clearKey, 1);
                 chapterClrPanel.SetActive(true);
             }
         }

@@ -245,14 +245,14 @@ public class MainManager : MonoBehaviour
         }
 
         yield return null;
-        int myNum = (int)DataBase.GetInstance.curMap;
+        int mapNum = (int)DataBase.GetInstance.curMap;
         // Records that this difficulty has been opened, under the key "<curMap int>_Start".
         // Activation happens either way.
-        string myName = myNum.ToString() + "_Start";
+        string startKey = mapNum.ToString() + "_Start";
 
-        if (PlayerPrefs.HasKey(myName) == false)
+        if (PlayerPrefs.HasKey(startKey) == false)
         {
-            PlayerPrefs.SetInt(myName, 1);
+            PlayerPrefs.SetInt(startKey, 1);
             listSceneAsyncFunc.allowSceneActivation = true;
         }
         else
