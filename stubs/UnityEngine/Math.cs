@@ -88,7 +88,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
     }
 
